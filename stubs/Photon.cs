@@ -1,0 +1,8 @@
+// Stand-in for Photon.Pun: the room state, set by the game stand-in's `room` command; no network.
+namespace Photon.Pun;
+
+public static class PhotonNetwork
+{
+    public static bool InRoom, IsMasterClient;
+    public static void Destroy(UnityEngine.GameObject target) => UnityEngine.Object.Destroy(target);
+}

@@ -7,16 +7,9 @@ using UnityEngine;
 
 namespace BepInEx;
 
-[AttributeUsage(AttributeTargets.Class)]
-public class BepInPlugin(string guid, string name, string version) : Attribute
-{
-    public string GUID = guid, Name = name;
-}
+public class BepInPlugin(string guid, string name, string version) : Attribute { public string GUID = guid, Name = name; }
 
-public static class Paths
-{
-    public static string PluginPath => Path.Combine(AppContext.BaseDirectory, "BepInEx", "plugins");
-}
+public static class Paths { public static string PluginPath => Path.Combine(AppContext.BaseDirectory, "BepInEx", "plugins"); }
 
 public class ManualLogSource(string source)
 {

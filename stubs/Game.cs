@@ -1,16 +1,11 @@
-// Stand-in for the game and the BepInEx loader: makes the player and the main camera, loads the
-// plugin, then runs typed commands from standard input, one a line.
+// Stand-in for the game and the BepInEx loader: loads the plugin, then runs typed commands.
 using System;
 using System.Globalization;
 using GodlyThrone;
 using Photon.Pun;
 using UnityEngine;
 
-public class PlayerAvatar : MonoBehaviour
-{
-    public static PlayerAvatar instance;
-    void Awake() => instance = this;
-}
+public class PlayerAvatar : MonoBehaviour { public static PlayerAvatar instance; void Awake() => instance = this; }
 
 public static class Game
 {
@@ -38,7 +33,6 @@ public static class Game
             Camera.main.transform.rotation = Quaternion.Euler(F(5), F(4), 0);
         }
         else if (Enum.TryParse(a[0], out KeyCode key)) { Input.down = key; MonoBehaviour.Frame(); Input.down = null; }
-        else Console.WriteLine("Unknown command: " + line);
     }
 
     static void Main()

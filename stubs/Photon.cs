@@ -1,4 +1,4 @@
-// Stand-in for Photon.Pun: the room state, set by the game stand-in's `room` command; no network.
+// Stand-in for Photon.Pun: the room state, set by the `room` command.
 namespace Photon.Pun;
 
 public static class PhotonNetwork

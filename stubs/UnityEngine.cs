@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: the engine types the plugin uses, with a frame loop for Update and coroutines.
+// Stand-in for UnityEngine: the types the plugin uses, and a frame loop of 1/60 s.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,13 +9,9 @@ using SN = System.Numerics;
 
 namespace UnityEngine;
 
-public enum KeyCode { None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
+public enum KeyCode { A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
 
-public static class Input
-{
-    internal static KeyCode? down;
-    public static bool GetKeyDown(KeyCode key) => key == down;
-}
+public static class Input { internal static KeyCode? down; public static bool GetKeyDown(KeyCode key) => key == down; }
 
 public struct Vector3
 {
@@ -38,12 +34,7 @@ public struct Quaternion
     public static Vector3 operator *(Quaternion a, Vector3 v) => SN.Vector3.Transform(v, a.q);
 }
 
-public class Transform
-{
-    public Vector3 position;
-    public Quaternion rotation = Quaternion.Euler(0, 0, 0);
-    public Vector3 forward => rotation * new Vector3(0, 0, 1);
-}
+public class Transform { public Vector3 position; public Quaternion rotation = Quaternion.Euler(0, 0, 0); public Vector3 forward => rotation * new Vector3(0, 0, 1); }
 
 public class Object
 {
@@ -52,11 +43,7 @@ public class Object
     static bool Live(Object o) => o is not null && !o.destroyed;
     public static bool operator ==(Object a, Object b) => Live(a) ? (object)a == b : !Live(b);
     public static bool operator !=(Object a, Object b) => !(a == b);
-    public static void Destroy(Object o)
-    {
-        o.destroyed = true;
-        if (o is GameObject g) g.components.ForEach(c => c.destroyed = true);
-    }
+    public static void Destroy(Object o) { o.destroyed = true; if (o is GameObject g) g.components.ForEach(c => c.destroyed = true); }
     public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
     {
         var g = new GameObject(original.name) { transform = { position = position, rotation = rotation } };
@@ -81,11 +68,7 @@ public class GameObject : Object
     }
 }
 
-public class Component : Object
-{
-    public GameObject gameObject;
-    public Transform transform => gameObject.transform;
-}
+public class Component : Object { public GameObject gameObject; public Transform transform => gameObject.transform; }
 
 public class Animator : Component { public bool enabled { get; set; } = true; }
 
@@ -109,7 +92,6 @@ public class MonoBehaviour : Component
             coroutines.Add((routine, frame + (routine.Current is WaitForSeconds w ? (int)Math.Round(w.seconds * 60) : 1)));
     }
 
-    // One frame of 1/60 s: Update on each live behaviour, then the coroutines whose time has come.
     internal static void Frame()
     {
         frame++;
@@ -119,17 +101,15 @@ public class MonoBehaviour : Component
     }
 }
 
-// A placeholder bundle is a text file: an asset path a line, then the component names on that prefab.
 public class AssetBundle
 {
     string[][] assets;
     public static AssetBundle LoadFromFile(string path) =>
-        File.Exists(path) ? new() { assets = File.ReadAllLines(path).Select(l => l.Split(' ', StringSplitOptions.RemoveEmptyEntries)).Where(a => a.Length > 0).ToArray() } : null;
+        File.Exists(path) ? new() { assets = File.ReadAllLines(path).Select(l => l.Split(' ')).ToArray() } : null;
     public string[] GetAllAssetNames() => assets.Select(a => a[0]).ToArray();
     public T LoadAsset<T>(string name) where T : Object
     {
-        var asset = assets.FirstOrDefault(a => a[0] == name);
-        if (asset == null) return null;
+        if (assets.FirstOrDefault(a => a[0] == name) is not { } asset) return null;
         var g = new GameObject(Path.GetFileNameWithoutExtension(name));
         foreach (var c in asset.Skip(1)) g.Add((Component)Activator.CreateInstance(Type.GetType("UnityEngine." + c)));
         return g as T;

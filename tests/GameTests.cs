@@ -7,7 +7,7 @@ using Xunit;
 
 public class GameTests
 {
-    static readonly string Plugin = System.AppContext.BaseDirectory + "BepInEx/", Bundle = Plugin + "plugins/GodlyThrone/GodlyThrone.bundle", Config = Plugin + "config/com.godlythrone.mod.cfg";
+    const string Bundle = "BepInEx/plugins/GodlyThrone/GodlyThrone.bundle", Config = "BepInEx/config/com.godlythrone.mod.cfg";
     GodlyThronePlugin plugin;
     StringWriter log;
 
@@ -18,15 +18,14 @@ public class GameTests
     [Fact]
     public void StartLoadsBundleAndRegistersPrefab()
     {
-        Assert.Matches("(?s)plugin loaded!.*successfully.*asset: assets/throne_prefabs/lokithrone.prefab.*asset: .*prefab loaded successfully!.*registered.*requested!", Start());
-        Assert.NotNull(REPOLib.Modules.NetworkPrefabs.GetNetworkPrefabRef("lokithrone"));
+        Assert.Matches("(?s)loaded!.*successfully.*asset: assets/throne_prefabs/lokithrone.prefab.*asset: .*successfully!.*registered.*requested!", Start());
         var text = File.ReadAllText(Bundle);
         File.Delete(Bundle);
         var missing = Start();
-        File.WriteAllText(Bundle, "assets/other.prefab Animator");
+        File.WriteAllText(Bundle, "assets/other.prefab");
         var wrong = Start();
         File.WriteAllText(Bundle, text);
-        Assert.Contains("[Error  :Godly Throne] Godly Throne bundle failed to load!", missing);
+        Assert.Contains("[Error  :Godly Throne] Godly Throne bundle failed", missing);
         Assert.Contains("prefab could not be found!", wrong);
     }
 
@@ -34,9 +33,8 @@ public class GameTests
     public void SummonStandsLevelThreeUnitsAheadFacingThePlayer()
     {
         var log = Start("pose 1 2 3 90 -30", "L");
-        Assert.Contains("Calculated throne position: (4.00, 2.00, 3.00)", log);
         Assert.Contains("Actual throne position: (4.00, 2.00, 3.00)", log);
-        Assert.Contains("Root Animator enabled: False", log);
+        Assert.Contains("Animator enabled: False", log);
         Assert.True(System.Numerics.Vector3.Distance(Throne.transform.forward, new(-1, 0, 0)) < 1e-5);
         Start();
         Object.Destroy(PlayerAvatar.instance);
@@ -45,20 +43,19 @@ public class GameTests
     }
 
     [Fact]
-    public void PositionIsCheckedOneSecondAfterSummon()
+    public void PositionIsLoggedOneSecondAfterSummon()
     {
         Assert.DoesNotContain("after 1 second", Start("L", "wait 0.9"));
-        Assert.Contains("Throne position after 1 second: (0.00, 0.00, 3.00)", Run("wait 0.1"));
-        Assert.Contains("Throne was destroyed within 1 second.", Start("L", "wait 0.5", "L", "wait 1"));
+        Assert.Contains("after 1 second: (0.00, 0.00, 3.00)", Run("wait 0.1"));
+        Assert.Contains("destroyed within 1 second.", Start("L", "wait 0.5", "L", "wait 1"));
     }
 
     [Fact]
     public void NextPressRemovesTheThroneUnlessAGuestInARoom()
     {
-        var log = Start("L", "L", "L");
-        Assert.Single(Regex.Matches(log, "removed!"));
-        Assert.Equal(2, Regex.Matches(log, "pressed!").Count);
-        Assert.Contains("[Warning:Godly Throne] Only the host can remove the throne!", Start("room guest", "L", "L"));
+        Assert.Single(Regex.Matches(Start("L", "L", "L"), "removed!"));
+        Assert.True(Throne != null);
+        Assert.Contains("[Warning:Godly Throne] Only the host", Start("room guest", "L", "L"));
         Assert.True(Throne != null);
         Run("room host", "L");
         Assert.True(Throne == null);

@@ -21,7 +21,7 @@ public class GameTests
         Assert.Matches("(?s)loaded!.*successfully.*asset: assets/throne_prefabs/lokithrone.prefab.*asset: .*successfully!.*registered.*requested!", Start());
         var text = File.ReadAllText(Bundle);
         File.Delete(Bundle);
-        var missing = Start();
+        var missing = Start("L");
         File.WriteAllText(Bundle, "assets/other.prefab");
         var wrong = Start();
         File.WriteAllText(Bundle, text);

@@ -115,7 +115,7 @@ namespace GodlyThrone
                     Logger.LogInfo("Throne summon key pressed!");
 
                     PrefabRef thronePrefabRef =
-                        NetworkPrefabs.GetNetworkPrefabRef(thronePrefab.name);
+                        thronePrefab == null ? null : NetworkPrefabs.GetNetworkPrefabRef(thronePrefab.name);
 
                     if (thronePrefabRef == null)
                     {

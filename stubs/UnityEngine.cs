@@ -95,7 +95,7 @@ public class MonoBehaviour : Component
     internal static void Frame()
     {
         frame++;
-        foreach (var m in live.ToArray()) if (m != null) try { m.Call("Update"); } catch (Exception e) { Console.WriteLine(e.InnerException); }
+        foreach (var m in live.ToArray()) if (m != null) m.Call("Update");
         foreach (var c in coroutines.ToArray())
             if (c.frame <= frame) { coroutines.Remove(c); Resume(c.routine); }
     }

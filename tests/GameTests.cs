@@ -26,6 +26,7 @@ public class GameTests
         var wrong = Start();
         File.WriteAllText(Bundle, text);
         Assert.Contains("[Error  :Godly Throne] Godly Throne bundle failed", missing);
+        Assert.Contains("reference!", missing);
         Assert.Contains("prefab could not be found!", wrong);
     }
 
